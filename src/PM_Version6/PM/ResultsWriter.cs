@@ -20,8 +20,8 @@ namespace PM
 
         private void GetPathToWrite()
         {
-            _pathToWrite = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
-                "Talvavan\\Brew MP\\PM");
+            _pathToWrite = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create),
+                "Talvavan", "Brew MP", "PM");
              _fullPath = Path.Combine(_pathToWrite, _fileToWrite);
              try
              {
