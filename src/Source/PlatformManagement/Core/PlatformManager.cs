@@ -128,13 +128,14 @@ namespace PlatformManagement.Core
 
         private static string ReadSetting(string name)
         {
-            if (!File.Exists(SettingsPath))
+            string settingsPath = SettingsPath;
+            if (!File.Exists(settingsPath))
             {
                 return null;
             }
 
             XmlDocument settings = new XmlDocument();
-            settings.Load(SettingsPath);
+            settings.Load(settingsPath);
 
             XmlNode node = settings.DocumentElement.SelectSingleNode(name);
             return node == null ? null : node.InnerText;
@@ -142,15 +143,16 @@ namespace PlatformManagement.Core
 
         private static void WriteSetting(string name, string value)
         {
+            string settingsPath = SettingsPath;
             XmlDocument settings = new XmlDocument();
 
-            if (File.Exists(SettingsPath))
+            if (File.Exists(settingsPath))
             {
-                settings.Load(SettingsPath);
+                settings.Load(settingsPath);
             }
             else
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(SettingsPath));
+                Directory.CreateDirectory(Path.GetDirectoryName(settingsPath));
                 settings.AppendChild(settings.CreateElement("PlatformManager"));
             }
 
@@ -161,7 +163,7 @@ namespace PlatformManagement.Core
             }
 
             node.InnerText = value;
-            settings.Save(SettingsPath);
+            settings.Save(settingsPath);
         }
     }
 }
