@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using CLI.Core;
 using Xunit;
 
 namespace PM.Tests
@@ -52,6 +54,13 @@ namespace PM.Tests
                 Assert.DoesNotContain("Are you sure", removed.Output);
                 Assert.False(Directory.Exists(Path.Combine(pm.Repository, "brew315")));
             }
+
+            // a flag without an alias arrives by its name
+            FlagCommand command = new FlagCommand();
+            CLIEngine engine = new CLIEngine("PM.exe");
+            engine.Commands.Add(command);
+            Assert.Equal(0, engine.Execute(new[] { "flag", "-verbose" }));
+            Assert.Equal(new[] { "Verbose" }, command.Received);
         }
 
         [Fact]
@@ -83,6 +92,28 @@ namespace PM.Tests
                 PMResult execution = pm.Run("rp", "nope");
                 Assert.Equal(255, execution.ExitCode);
                 Assert.Equal(new[] { "Platform \"nope\" does not exist." }, execution.Lines);
+            }
+        }
+
+        private class FlagCommand : CLICommand
+        {
+            public List<string> Received;
+
+            public override string Name { get { return "flag"; } }
+
+            public override string HelpSummary { get { return ""; } }
+
+            public override string Usage { get { return "flag [-Verbose]"; } }
+
+            public override CLIFlag[] Flags
+            {
+                get { return new[] { new CLIFlag("Verbose", null, "") }; }
+            }
+
+            public override int Execute(List<string> unnamedArgs, Dictionary<string, string> namedArgs, List<string> flags)
+            {
+                Received = flags;
+                return 0;
             }
         }
     }

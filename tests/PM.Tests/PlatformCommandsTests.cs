@@ -25,6 +25,8 @@ namespace PM.Tests
                 Assert.Equal(new[] { "BREW 3.1.5", "Brew MP 1.0.4", "Brew MP 1.0.5" }, pm.Run("lp").Lines);
                 Assert.Equal(new[] { "BREW 3.1.5" }, pm.Run("lp", "-l").Lines);
                 Assert.Equal(new[] { "Brew MP 1.0.4", "Brew MP 1.0.5" }, pm.Run("lp", "-m").Lines);
+                pm.Run("lp", "-l", "-o");
+                Assert.Equal("Output:\"BREW 3.1.5\\n\"", File.ReadAllLines(pm.ResultsFile)[1]);
             }
         }
 

@@ -93,7 +93,9 @@ namespace PM
                     }
                 }
 
-                if (flags.Count == 0 || flags.Contains("o") || flags.Contains("O"))
+                if ((flags.Count == 0 || flags.Contains("o") || flags.Contains("O")) &&
+                    !flags.Contains("l") && !flags.Contains("L") &&
+                    !flags.Contains("m") && !flags.Contains("M"))
                 {
                     sb.Append(platform.Name);
                     sb.Append("\\n");

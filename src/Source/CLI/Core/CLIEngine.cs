@@ -76,7 +76,7 @@ namespace CLI.Core
                 {
                     if (IsMatch(flag.Name, arg) || IsMatch(flag.Alias, arg))
                     {
-                        arg = flag.Alias;
+                        arg = string.IsNullOrEmpty(flag.Alias) ? flag.Name : flag.Alias;
                         break;
                     }
                 }
