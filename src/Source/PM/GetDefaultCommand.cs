@@ -43,7 +43,7 @@ namespace PM
         #endregion
 
         public override int Execute(List<string> unnamedParameters,
-            Dictionary<string, string> namedParmaeters, List<string> flags)
+            Dictionary<string, string> namedParameters, List<string> flags)
         {
             bool outputToFile = false;
             if (flags.Contains("OutputToFile") || flags.Contains("o"))

@@ -68,7 +68,7 @@ namespace PM
         }
 
         public override int Execute(List<string> unnamedParameters,
-            Dictionary<string, string> namedParmaeters, List<string> flags)
+            Dictionary<string, string> namedParameters, List<string> flags)
         {
             string platformName = string.Empty;
             if (unnamedParameters.Count >= 2)

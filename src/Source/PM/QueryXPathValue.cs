@@ -91,7 +91,7 @@ namespace PM
             }
         }
         public override int Execute(List<string> unnamedParameters,
-            Dictionary<string, string> namedParmaeters, List<string> flags)
+            Dictionary<string, string> namedParameters, List<string> flags)
         {
 
             bool outputToFile = false;
@@ -111,17 +111,17 @@ namespace PM
                 platformName = unnamedParameters[1];
             }
 
-            if (namedParmaeters.Count != 1)
+            if (namedParameters.Count != 1)
             {
                 OutputHelper.WriteException("qxp must have exactly one named parameter: -xpath=path", null, outputToFile);
                 throw new CLIParameterException("qxp must have exactly one named parameter: -xpath=path");
             }
 
             string xpath = string.Empty;
-            if (namedParmaeters.ContainsKey("xpath"))
-                xpath = namedParmaeters["xpath"];
-            else if (namedParmaeters.ContainsKey("x"))
-                xpath = namedParmaeters["x"];
+            if (namedParameters.ContainsKey("xpath"))
+                xpath = namedParameters["xpath"];
+            else if (namedParameters.ContainsKey("x"))
+                xpath = namedParameters["x"];
             else
             {
                 OutputHelper.WriteException("qxp must have exactly one named parameter: -xpath=path", null, outputToFile);
